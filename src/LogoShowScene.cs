@@ -1,0 +1,48 @@
+using GameSystem.Language;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class LogoShowScene : MonoBehaviour
+{
+    private const string CompleteMoveSceneName = "Title";
+
+    public Sprite melvolinLogo;
+    public Sprite selmetixAndiQubeLogo;
+
+    Image spriteRenderer;
+
+    private void Awake()
+    {
+        // The language is set here first, so later scenes read it already decided.
+        LanguageUtil.SetLanguage();
+        spriteRenderer = GetComponent<Image>();
+        spriteRenderer.sprite = melvolinLogo;
+        // The alpha starts at 0 and each fade takes 2 seconds: logo one in and out, logo two in
+        // and out, then Title after 8 seconds.
+        spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 0);
+        spriteRenderer.DOFade(1, 2f).onComplete = () => MelvoLinDoFadeOut();
+    }
+
+    private void MelvoLinDoFadeOut()
+    {
+        spriteRenderer.DOFade(0, 2f).onComplete = () => F2DoFadeIn();
+    }
+
+    private void F2DoFadeIn()
+    {
+        spriteRenderer.sprite = selmetixAndiQubeLogo;
+        spriteRenderer.DOFade(1, 2f).onComplete = () => F2DoFadeOut();
+    }
+
+    private void F2DoFadeOut()
+    {
+        spriteRenderer.DOFade(0, 2f).onComplete = () => MoveNextScene();
+    }
+
+    private void MoveNextScene()
+    {
+        SceneManager.LoadScene(CompleteMoveSceneName);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OSIconShowHide : MonoBehaviour
+{
+    private void Awake()
+    {
+        // The object hides itself on wake.
+        gameObject.SetActive(false);
+    }
+}
