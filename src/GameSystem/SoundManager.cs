@@ -3,6 +3,12 @@ using UnityEngine;
 
 namespace GameSystem
 {
+    [System.Serializable]
+    public class Sounds
+    {
+        public string name;
+        public AudioClip[] sound;
+    }
     /// <summary>
     /// Needs two AudioSources on this object: the first plays effects and the second loops music.
     /// Duplicate sound names throw in Awake.

@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 namespace GameSystem.Language
 {
+    [System.Serializable]
+    public class TextPosition
+    {
+        public string language;
+        public Vector2 position;
+        public int fontSize;
+    }
     /// <summary>
     /// Fills a Text from the XML strings and, unless dontNeedSetFont is set, picks its font. The
     /// battle flags take precedence over needDinoName, and battlePlayer takes precedence over

@@ -30,6 +30,7 @@ namespace GameSystem.Language
             de,
             my,
             pl,
+            error,
         };
 
         /// <summary>
