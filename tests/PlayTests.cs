@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class PlayTests
+{
+    private static float[] Tiles()
+    {
+        return GameObject.Find("BGScroll").GetComponentsInChildren<SpriteRenderer>().Select(t => (float)System.Math.Round(t.transform.position.x, 2)).OrderBy(x => x).ToArray();
+    }
+
+    [Fact]
+    public void HeldMoveButtonsWrapTheBackgroundTilesAndReleaseStops()
+    {
+        Play.Begin("PlayScene");
+        Engine.Step();
+        Assert.Equal(new[] { -35.84f, -17.92f, 0, 17.92f, 35.84f }, Tiles());
+        Engine.Press("RightButton");
+        Engine.Step();
+        Assert.Equal(new[] { -17.92f, 0, 17.92f, 35.84f, 53.76f }, Tiles());
+        Engine.Release("RightButton");
+        Engine.Press("LeftButton");
+        Engine.Step();
+        Assert.Equal(new[] { -71.68f, -53.76f, -35.84f, -17.92f, 0 }, Tiles());
+        Engine.Release("LeftButton");
+        Camera.main.transform.position = new Vector3(-60, 0, -10);
+        Engine.Step();
+        Assert.Equal(new[] { -71.68f, -53.76f, -35.84f, -17.92f, 0 }, Tiles());
+    }
+
+    [Fact]
+    public void TheCameraKeepsItsXOffsetToTheRobotOnceEnabled()
+    {
+        Play.Begin("PlayScene");
+        Transform robot = GameObject.Find("Robot").transform;
+        Transform camera = Camera.main.transform;
+        robot.position = new Vector3(5, -1, 0);
+        Engine.Step();
+        Assert.Equal(0, camera.position.x);
+        Engine.Press("RightButton");
+        Engine.Step();
+        Assert.Equal(5, camera.position.x);
+    }
+
+    [Fact]
+    public void TheBattleIntroShowsTheLoadedDinosImages()
+    {
+        Play.Begin("BattleIntro");
+        Engine.Step();
+        Assert.Equal(("TyrannoRed_player", "RaptorBlack_enemy"), (Play.Get<Image>("PlayerImage").sprite.name, Play.Get<Image>("EnemyImage").sprite.name));
+    }
+
+    private static int Hearts(string side)
+    {
+        return Enumerable.Range(1, 3).Count(i => GameObject.Find(side + "Heart" + i) != null);
+    }
+
+    [Fact]
+    public void RoundsEndInWinsLossesAndDrawsUntilThreeHeartsAreLost()
+    {
+        Play.Begin("BattleField");
+        Engine.Step();
+        var game = Object.FindObjectOfType<GameController>();
+        SkeletonAnimation robot = Play.Get<SkeletonAnimation>("BattleRobot");
+        Assert.Equal(new Vector2(-3, -1), (Vector2)robot.transform.position);
+        Assert.NotNull(GameObject.Find("TyrannoRed_BG(Clone)"));
+        Assert.All(game.actionButtons, b => Assert.False(b.interactable));
+        Engine.Run(1.1f);
+        Assert.Equal("BT_stand", robot.AnimationState.GetCurrent(0).Animation.Name);
+
+        var results = new List<string>();
+        var hands = new Dictionary<string, string> { ["win"] = "scissors", ["lose"] = "paper", ["draw"] = "rock" };
+        while (!game.resultWindow.activeSelf)
+        {
+            int player = Hearts("Player"), enemy = Hearts("Enemy");
+            Play.Clear();
+            Play.Click("Rock");
+            string hand = game.enemyStateImage.sprite.name;
+            Assert.Equal("rock", game.playerStateImage.sprite.name);
+            Assert.All(game.actionButtons, b => Assert.False(b.interactable));
+            Engine.Run(5.2f);
+            string result = Hearts("Enemy") < enemy ? "win" : Hearts("Player") < player ? "lose" : "draw";
+            results.Add(result);
+            Assert.Equal(hands[result], hand);
+            Assert.Equal(player + enemy - (result == "draw" ? 0 : 1), Hearts("Player") + Hearts("Enemy"));
+            Assert.Equal(!game.resultWindow.activeSelf, Play.Output.Contains("sound: bt_" + result));
+            Assert.Equal(game.resultWindow.activeSelf, Hearts("Player") * Hearts("Enemy") == 0);
+            Assert.All(game.actionButtons, b => Assert.True(b.interactable));
+            if (result != "draw")
+            {
+                Assert.Equal(result == "win" ? "enemyHead" : "playerHead", robot.Skeleton.FindSlot("parts1").Attachment.Name);
+            }
+        }
+        Assert.Equal(new[] { "draw", "lose", "win" }, results.Distinct().OrderBy(r => r));
+        Assert.NotNull(GameObject.Find(results.Last() == "win" ? "WinResult(Clone)" : "LoseResult(Clone)"));
+        Engine.Run(1);
+        Assert.Equal(1, Play.Get<Image>("ToMotionButton").color.a);
+        Play.Click("ToMotionButton");
+        Assert.Equal("PlayScene", Play.Scene);
+    }
+
+    [Fact]
+    public void TimeOverLosesARound()
+    {
+        Play.Begin("BattleField");
+        Engine.Run(1.1f);
+        GameObject.Find("GameController").SendMessage("Failed");
+        Engine.Run(1.8f);
+        Assert.Equal((2, 3), (Hearts("Player"), Hearts("Enemy")));
+        Assert.Contains("sound: bt_lose", Play.Output);
+    }
+}
