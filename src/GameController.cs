@@ -190,14 +190,14 @@ public class GameController : MonoBehaviour
         int randomNumber = UnityEngine.Random.Range(0, 100);
         int resultProbability = 0;
 
-        // The running totals are 33, 66 and 100. This returns Length minus the matching index, so
-        // 3, 2 or 1.
+        // The running totals are 33, 66 and 100. This returns Length minus one minus the matching
+        // index, so 2, 1 or 0.
         for (byte i = 0; i < probability.Length; i++)
         {
             resultProbability += probability[i];
             if (randomNumber <= resultProbability)
             {
-                return probability.Length - i;
+                return probability.Length - 1 - i;
             }
         }
         return 2;
