@@ -11,7 +11,6 @@ namespace DG.Tweening
     /// <summary>Only the values that the scripts name; the curve itself stays linear.</summary>
     public enum Ease
     {
-        Linear,
         Flash,
         InOutBack
     }

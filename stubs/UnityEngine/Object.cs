@@ -251,11 +251,6 @@ namespace UnityEngine
         {
             return gameObject.GetComponents<T>();
         }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return gameObject.GetComponentsInChildren<T>();
-        }
     }
 
     public class Behaviour : Component
@@ -320,7 +315,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
         }
         public Vector3 position
         {
