@@ -59,7 +59,7 @@ public static class Program
             case "touch": Engine.Touch(words[1]); break;
             case "move": Engine.Move(new Vector2(Number(words[1]), Number(words[2]))); break;
             case "lift": Engine.Lift(); break;
-            case "send": (GameObject.Find(words[1]) ?? throw new UnityException("no active object named " + words[1])).SendMessage(words[2]); break;
+            case "send": Engine.Send(words[1], words[2]); break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
                 return;

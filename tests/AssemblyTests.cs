@@ -74,7 +74,7 @@ public class AssemblyTests
         Engine.Run(0.5f);
         Assert.Null(GameObject.Find("1"));
         Assert.Equal((2f, 0f), (robot.Skeleton.FindSlot("parts1").A, guide.Skeleton.FindSlot("parts1").A));
-        Assert.Contains("particle: CombineParticle\nsound: s_combine\n", Play.Output.Replace("\r", ""));
+        Assert.Contains("particle: CombineParticle\nsound: s_combine\n", Play.Output);
 
         Drag("2", -1.5f, 0.8f);
         Assert.Contains("sound: s_combinenextstep", Play.Output);

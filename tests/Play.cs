@@ -11,9 +11,10 @@ public static class Play
 {
     private static StringWriter output = new StringWriter();
 
+    /// <summary>What the run wrote, with plain line ends.</summary>
     public static string Output
     {
-        get { return output.ToString(); }
+        get { return output.ToString().Replace("\r", ""); }
     }
 
     /// <summary>A new run at the scene: fresh preferences, the system's language, a fixed seed.</summary>

@@ -108,7 +108,7 @@ public class PlayTests
     {
         Play.Begin("BattleField");
         Engine.Run(1.1f);
-        GameObject.Find("GameController").SendMessage("Failed");
+        Engine.Send("GameController", "Failed");
         Engine.Run(1.8f);
         Assert.Equal((2, 3), (Hearts("Player"), Hearts("Enemy")));
         Assert.Contains("sound: bt_lose", Play.Output);

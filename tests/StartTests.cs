@@ -54,12 +54,13 @@ public class StartTests
         Play.Begin("Title");
         Assert.Contains("sound: bgm_title", Play.Output);
         Assert.Equal(new Vector2(0, 1.5f), (Vector2)GameObject.Find("TitleRobot").transform.position);
-        Object[] managers = { Object.FindObjectOfType<SoundManager>(), Object.FindObjectOfType<Loader>(), Object.FindObjectOfType<FontsSelector>(), Object.FindObjectOfType<GoogleAds>(), Object.FindObjectOfType<UIManager>() };
+        Object[] Managers() => new Object[] { Object.FindObjectOfType<SoundManager>(), Object.FindObjectOfType<Loader>(), Object.FindObjectOfType<FontsSelector>(), Object.FindObjectOfType<GoogleAds>(), Object.FindObjectOfType<UIManager>() };
+        Object[] managers = Managers();
 
         Play.Click("TyrannoRed");
         Assert.Equal("Assembly", Play.Scene);
         Assert.Contains("sound: bgm_assembly", Play.Output);
-        Assert.Equal(managers, new Object[] { Object.FindObjectOfType<SoundManager>(), Object.FindObjectOfType<Loader>(), Object.FindObjectOfType<FontsSelector>(), Object.FindObjectOfType<GoogleAds>(), Object.FindObjectOfType<UIManager>() });
+        Assert.Equal(managers, Managers());
         foreach (string name in new[] { "SoundManager", "LoaderManager", "FontsSelector", "googleAdsManager", "PersistentUI" })
         {
             Assert.Single(Engine.Roots, g => g.name == name);
@@ -90,9 +91,9 @@ public class StartTests
     {
         Play.Begin("Title");
         Play.Click("WebButton");
-        Assert.Contains("s_yesclick\nopen url: https://example.com", Play.Output.Replace("\r", ""));
+        Assert.Contains("s_yesclick\nopen url: https://example.com", Play.Output);
         Play.Click("BrachioBlue");
-        Assert.Contains("s_yesclick\nscene: Assembly", Play.Output.Replace("\r", ""));
+        Assert.Contains("s_yesclick\nscene: Assembly", Play.Output);
 
         Engine.Run(5);
         Play.Click("SkipButton");
@@ -101,12 +102,12 @@ public class StartTests
         Assert.Equal("PlayScene", Play.Scene);
 
         Play.Click("BattleButton");
-        Assert.Contains("ad: interstitial\nscene: BattleIntro", Play.Output.Replace("\r", ""));
+        Assert.Contains("ad: interstitial\nscene: BattleIntro", Play.Output);
         Engine.Run(2.9f);
         Assert.Equal("BattleIntro", Play.Scene);
         Play.Clear();
         Engine.Run(0.2f);
-        Assert.Contains("ad: interstitial\nscene: BattleField", Play.Output.Replace("\r", ""));
+        Assert.Contains("ad: interstitial\nscene: BattleField", Play.Output);
 
         Play.Begin("PlayScene");
         Play.Click("HomeButton");

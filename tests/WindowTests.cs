@@ -8,11 +8,6 @@ using Object = UnityEngine.Object;
 
 public class WindowTests
 {
-    private static string Lines(string text)
-    {
-        return text.Replace("\r", "");
-    }
-
     [Fact]
     public void TheSettingsWindowMutesAndMovesBetweenWindowsWithItsSounds()
     {
@@ -27,7 +22,7 @@ public class WindowTests
         Assert.Null(GameObject.Find("CopyrightWindow"));
         Play.Click("ToGame");
         Assert.Null(GameObject.Find("SettingsWindow"));
-        Assert.Equal("sound: s_yesclick\nsound: s_yesclick\nsound: s_yesclick\nsound: s_noclick\n", Lines(Play.Output));
+        Assert.Equal("sound: s_yesclick\nsound: s_yesclick\nsound: s_yesclick\nsound: s_noclick\n", Play.Output);
 
         Play.Click("SettingsButton");
         Play.Click("SEToggle");
@@ -39,7 +34,7 @@ public class WindowTests
         Assert.Equal("", Play.Output);
 
         Play.Click("ToTitle");
-        Assert.Equal("scene: Title\n", Lines(Play.Output));
+        Assert.Equal("scene: Title\n", Play.Output);
         Assert.Null(GameObject.Find("SettingsWindow"));
     }
 
@@ -53,7 +48,7 @@ public class WindowTests
         Engine.Step();
         Assert.NotNull(GameObject.Find("ExitWindow"));
         Assert.Null(GameObject.Find("SettingsWindow"));
-        Assert.Equal((0f, "ad: banner shown\n"), (Time.timeScale, Lines(Play.Output)));
+        Assert.Equal((0f, "ad: banner shown\n"), (Time.timeScale, Play.Output));
         Engine.Run(3);
         Assert.NotNull(GameObject.Find("PopUp"));
 
@@ -65,13 +60,13 @@ public class WindowTests
         Engine.Step();
         Play.Click("ExitCancel");
         Assert.Null(GameObject.Find("ExitWindow"));
-        Assert.Equal((1f, "ad: banner shown\nad: banner hidden\nad: banner shown\nad: banner hidden\n"), (Time.timeScale, Lines(Play.Output)));
+        Assert.Equal((1f, "ad: banner shown\nad: banner hidden\nad: banner shown\nad: banner hidden\n"), (Time.timeScale, Play.Output));
 
         Engine.PressKey(KeyCode.Escape);
         Engine.Step();
         Play.Click("ExitButton");
         Assert.True(Engine.HasQuit);
-        Assert.EndsWith("quit\n", Lines(Play.Output));
+        Assert.EndsWith("quit\n", Play.Output);
     }
 
     [Fact]
@@ -153,7 +148,7 @@ public class WindowTests
         Assert.Equal("", Play.Output);
         Engine.Run(0.1f);
         si.PlaySound("bt_win");
-        Assert.Equal("sound: bt_win\n", Lines(Play.Output));
+        Assert.Equal("sound: bt_win\n", Play.Output);
     }
 
     [Fact]
@@ -172,7 +167,7 @@ public class WindowTests
         Play.Clear();
         Play.Click("NoSkipButton");
         Assert.Null(GameObject.Find("SkipPanel"));
-        Assert.Equal("sound: s_noclick\n", Lines(Play.Output));
+        Assert.Equal("sound: s_noclick\n", Play.Output);
     }
 
     [Fact]

@@ -155,6 +155,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Calls the method on the object, as SendMessage does.</summary>
+        public static void Send(string name, string method)
+        {
+            Find(name).SendMessage(method);
+        }
+
         /// <summary>A finger goes down on the object's collider.</summary>
         public static void Touch(string name)
         {
