@@ -109,6 +109,10 @@ public static class Scenes
         SkeletonAnimation robot = Rig("Robot", 0, 0, null, false);
         SkeletonAnimation guide = Rig("Guide", 0, 0, null, false);
         si.autoRegisterTarget = new[] { exampleRobot, robot, guide };
+        foreach (SkeletonAnimation rig in si.autoRegisterTarget)
+        {
+            rig.gameObject.SetActive(false);
+        }
 
         TransitionController transition = Add<TransitionController>("Transition", null);
         SkeletonAnimation caseBox = Rig("CaseBox", 0, 0, "open", false);

@@ -14,6 +14,7 @@ public class AssemblyTests
         SkeletonAnimation box = Play.Get<SkeletonAnimation>("CaseBox");
         Assert.Same(Object.FindObjectOfType<Loader>().CaseBoxDataAsset.skeletonData, box.Skeleton.Data);
         Assert.Equal("open", box.AnimationState.GetCurrent(0).Animation.Name);
+        Assert.All(new[] { "ExampleRobot", "Robot", "Guide" }, n => Assert.Null(GameObject.Find(n)));
         Engine.Run(1.4f);
         Assert.Contains("sound: s_boxopen", Play.Output);
         Assert.Null(GameObject.Find("Example"));
