@@ -150,6 +150,7 @@ public static class Scenes
         RectTransform canvas = Canvas();
         SkeletonAnimation robot = Rig("Robot", 0, -1, "BT_stand", true);
         si.autoRegisterTarget = new[] { robot };
+        RobotWalk walk = robot.gameObject.AddComponent<RobotWalk>();
         FollowPlayer follow = MainCamera().gameObject.AddComponent<FollowPlayer>();
         follow.target = robot.transform;
         BGScroll scroll = Add<BGScroll>("BGScroll", null);
@@ -160,7 +161,9 @@ public static class Scenes
             ButtonMouseDown move = Btn(name, canvas, x, -280).gameObject.AddComponent<ButtonMouseDown>();
             move.OnDown.AddPersistentListener(scroll, "RunBGScrolling", direction);
             move.OnDown.AddPersistentListener(follow, "set_enabled", true);
+            move.OnDown.AddPersistentListener(walk, "Walk", direction);
             move.OnUp.AddPersistentListener(scroll, "StopBGScrolling");
+            move.OnUp.AddPersistentListener(walk, "set_enabled", false);
         }
         Btn("NormalMode", canvas, 300, -280, si, "AutoRegisterImages", "N_");
         Btn("ArousalMode", canvas, 500, -280, si, "AutoRegisterImages", "R_");

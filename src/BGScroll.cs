@@ -34,7 +34,7 @@ public class BGScroll : MonoBehaviour
         {
             // A tile that is one and a half screen widths past the edge it moves toward is moved
             // to the far end of the row.
-            if (!direction && Camera.main.WorldToScreenPoint(t.transform.position).x >= Screen.width + Screen.width/2)
+            if (!direction && Camera.main.WorldToScreenPoint(t.transform.position).x >= Screen.width * 2 + Screen.width/2)
                 t.transform.position = ResetPosition(t.transform);
             else if (direction && Camera.main.WorldToScreenPoint(t.transform.position).x <= -(Screen.width + Screen.width / 2))
                 t.transform.position = ResetPosition(t.transform, direction);

@@ -14,36 +14,47 @@ public class PlayTests
     }
 
     [Fact]
-    public void HeldMoveButtonsWrapTheBackgroundTilesAndReleaseStops()
+    public void HeldMoveButtonsKeepTheTilesWrappingAroundTheCameraAndReleaseStops()
     {
         Play.Begin("PlayScene");
         Engine.Step();
         Assert.Equal(new[] { -35.84f, -17.92f, 0, 17.92f, 35.84f }, Tiles());
-        Engine.Press("RightButton");
-        Engine.Step();
-        Assert.Equal(new[] { -17.92f, 0, 17.92f, 35.84f, 53.76f }, Tiles());
-        Engine.Release("RightButton");
-        Engine.Press("LeftButton");
-        Engine.Step();
-        Assert.Equal(new[] { -71.68f, -53.76f, -35.84f, -17.92f, 0 }, Tiles());
-        Engine.Release("LeftButton");
-        Camera.main.transform.position = new Vector3(-60, 0, -10);
-        Engine.Step();
-        Assert.Equal(new[] { -71.68f, -53.76f, -35.84f, -17.92f, 0 }, Tiles());
+        Transform camera = Camera.main.transform;
+        foreach (var (button, sign) in new[] { ("RightButton", 1), ("LeftButton", -1) })
+        {
+            Engine.Press(button);
+            for (int second = 0; second < 20; second++)
+            {
+                Engine.Run(1);
+                float x = camera.position.x;
+                // No tile lies more than 1.5 screen widths behind, and the row covers the view.
+                Assert.All(Tiles(), t => Assert.True(sign * (t - x) > -25.6f));
+                Assert.InRange(x, Tiles().First() - 2.56f, Tiles().Last() + 2.56f);
+            }
+            Engine.Release(button);
+        }
+        float[] tiles = Tiles();
+        Engine.Run(1);
+        Assert.Equal(tiles, Tiles());
     }
 
     [Fact]
-    public void TheCameraKeepsItsXOffsetToTheRobotOnceEnabled()
+    public void TheCameraKeepsItsXOffsetToTheWalkingRobot()
     {
         Play.Begin("PlayScene");
         Transform robot = GameObject.Find("Robot").transform;
         Transform camera = Camera.main.transform;
-        robot.position = new Vector3(5, -1, 0);
-        Engine.Step();
-        Assert.Equal(0, camera.position.x);
         Engine.Press("RightButton");
-        Engine.Step();
-        Assert.Equal(5, camera.position.x);
+        Engine.Run(2);
+        Assert.Equal(6, robot.position.x, 1);
+        Assert.Equal(robot.position.x, camera.position.x);
+        Engine.Release("RightButton");
+        Engine.Press("LeftButton");
+        Engine.Run(3);
+        Engine.Release("LeftButton");
+        Engine.Run(1);
+        Assert.Equal(-3, robot.position.x, 1);
+        Assert.Equal(robot.position.x, camera.position.x);
     }
 
     [Fact]
