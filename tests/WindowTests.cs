@@ -81,6 +81,11 @@ public class WindowTests
         Assert.Equal(("공룡을 고르세요", 30), (Play.Get<Text>("SelectText").text, Play.Get<Text>("SelectText").fontSize));
         Assert.Equal(("배틀", new Vector2(0, 170)), (Play.Get<Text>("SettingsTitle2").text, (Vector2)Play.Get<Text>("SettingsTitle2").rectTransform.anchoredPosition));
         Assert.Equal("ToGame_kr", Play.Get<Image>("ToGame").sprite.name);
+        for (int i = 0; i < 18; i++)
+        {
+            Engine.Choose("LanguageDropdown", i);
+            Assert.All(new[] { "TitleName1", "TitleName2", "SelectText", "SettingsTitle1", "SettingsTitle2" }, n => Assert.NotEmpty(Play.Get<Text>(n).text));
+        }
 
         Engine.Choose("LanguageDropdown", 16);
         Assert.Equal((Xml.EnumLanguage.my, "ToGame_an", new Vector2(0, 160)), (LanguageUtil.LanguageEN, Play.Get<Image>("ToGame").sprite.name, (Vector2)Play.Get<Text>("SettingsTitle2").rectTransform.anchoredPosition));
@@ -116,7 +121,7 @@ public class WindowTests
         Engine.Choose("LanguageDropdown", 14);
         Assert.Equal(("Red Tyranno", "fr"), (Play.Get<Text>("PlayerName").text, Play.Get<Text>("PlayerName").font.name));
         Text title = Play.Get<Text>("SettingsTitle1");
-        Assert.Equal(("", "bitmapTitle1_an", "bitmapTitle1M_an"), (title.text, title.font.name, title.material.name));
+        Assert.Equal(("Constructeur de Dinos", "bitmapTitle1_an", "bitmapTitle1M_an"), (title.text, title.font.name, title.material.name));
     }
 
     [Fact]
