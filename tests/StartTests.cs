@@ -37,7 +37,8 @@ public class StartTests
         {
             CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
             Play.Begin(Scenes.FIRST);
-            Assert.Equal(Xml.EnumLanguage.ko, LanguageUtil.LanguageEN);
+            // Nothing is saved yet during the logos, so a read keeps the system's language.
+            Assert.Equal((SystemLanguage.Korean, Xml.EnumLanguage.ko), (LanguageUtil.Language, LanguageUtil.LanguageEN));
             PlayerPrefs.SetInt("Lang", (int)SystemLanguage.French);
             Engine.Start(Scenes.FIRST);
             Assert.Equal(Xml.EnumLanguage.fr, LanguageUtil.LanguageEN);

@@ -27,7 +27,7 @@ namespace GameSystem.Language
         {
             get
             {
-                language = (SystemLanguage)PlayerPrefs.GetInt(LANG_KEY, 42);
+                language = (SystemLanguage)PlayerPrefs.GetInt(LANG_KEY, (int)Application.systemLanguage);
                 unknownLanguage = PlayerPrefs.GetInt(UNKNOWNKEY, 0);
                 SetLanguage(language); return language;
             }
