@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 public class Combine : MonoBehaviour {
     //애니메이션 이름
     private const byte TWEENDURATION = 1;
-    private const byte SEMIHIDEVALUE = 1;
+    private const float SEMIHIDEVALUE = 0.5f;
     private const byte HIDEVALUE = 0;
     private const byte SHOWVALUE = 2;
     private const float CHECK_DISTANCE = 0.2f;

@@ -497,7 +497,7 @@ public class GameController : MonoBehaviour
 
             yield return 0;
         }
-        transform.position = originalPosition;
+        target.anchoredPosition = originalPosition;
         yield return null;
         onComplete?.Invoke();
     }

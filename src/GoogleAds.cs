@@ -80,9 +80,8 @@ public class GoogleAds : MonoBehaviour
             Invoke("ShowIntersititialAds", 2f);
             if (isCount == maxCount)
             {
-                // CancelInvoke with no name clears every Invoke on this component, the reward
-                // retry included.
-                CancelInvoke();
+                // Only this retry is cancelled; a pending reward retry goes on.
+                CancelInvoke("ShowIntersititialAds");
                 isCount = 0;
                 // A closed callback must be registered before showing, or this throws.
                 intersititialAdOnClosed.Invoke();
@@ -90,6 +89,7 @@ public class GoogleAds : MonoBehaviour
         }
         else
         {
+            isCount = 0;
             interstitial.Show();
         }
     }
@@ -103,7 +103,7 @@ public class GoogleAds : MonoBehaviour
             // callback.
             if (rewardCount == maxCount)
             {
-                CancelInvoke();
+                CancelInvoke("ShowrewardAds");
                 AndroidNativePluginLibrary.Instance.ShowToast(Xml.GetXmlString(AdFailedXmlParentKey, AdFailedXmlKey), 0);
                 rewardCount = 0;
                 rewardOnClosed.Invoke();
@@ -115,6 +115,7 @@ public class GoogleAds : MonoBehaviour
         }
         else
         {
+            rewardCount = 0;
             reward.Show();
         }
     }

@@ -95,7 +95,7 @@ public class MouseDrag : MonoBehaviour
         partsChecker.combineParticle.Play();
         partsChecker.DrawSkeleton(name);
         partsChecker.CombinedSoundPlay(COMBINESOUND);
-        Destroy(outLine);
+        Destroy(outLine.gameObject);
         Destroy(gameObject);
     }
 

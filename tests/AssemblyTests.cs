@@ -57,7 +57,7 @@ public class AssemblyTests
         Engine.Run(5.6f);
         SkeletonAnimation robot = Play.Get<SkeletonAnimation>("Robot");
         SkeletonAnimation guide = Play.Get<SkeletonAnimation>("Guide");
-        Assert.Equal((0f, 1f), (robot.Skeleton.FindSlot("parts1").A, guide.Skeleton.FindSlot("parts1").A));
+        Assert.Equal((0f, 0.5f), (robot.Skeleton.FindSlot("parts1").A, guide.Skeleton.FindSlot("parts1").A));
         Assert.Equal(90, GameObject.Find("2").transform.eulerAngles.z, 3);
 
         Transform outline = GameObject.Find("1").transform.GetChild(0);
@@ -81,7 +81,7 @@ public class AssemblyTests
         Assert.Contains("sound: s_combinenextstep", Play.Output);
         Engine.Run(1);
         Assert.Equal(30, GameObject.Find("3").transform.eulerAngles.z, 3);
-        Assert.Equal((1f, 1f), (guide.Skeleton.FindSlot("parts3").A, guide.Skeleton.FindSlot("parts4").A));
+        Assert.Equal((0.5f, 0.5f), (guide.Skeleton.FindSlot("parts3").A, guide.Skeleton.FindSlot("parts4").A));
         Drag("3", -2.6f, -0.6f);
         Assert.Equal("Assembly", Play.Scene);
         Drag("4", -1.4f, -0.6f);

@@ -274,6 +274,11 @@ namespace UnityEngine
             Engine.invokes.RemoveAll(i => i.owner == this);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
         /// <summary>Runs the routine to its first yield now, then one step a frame.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
