@@ -22,9 +22,9 @@ public static class Play
     {
         Scenes.Register();
         PlayerPrefs.DeleteAll();
-        // A new process starts with nothing read; the getter rereads the cleared preferences.
+        // A new process starts with nothing read; the getter rereads the cleared preferences and
+        // falls back to the system's language.
         _ = LanguageUtil.Language;
-        LanguageUtil.SetLanguage();
         UnityEngine.Random.InitState(seed);
         Clear();
         Console.SetOut(output);
