@@ -7,7 +7,7 @@ public class BGScroll : MonoBehaviour
     /// <summary>
     /// Spacing between tiles in world units; it is presumably the width of one background sprite.
     /// </summary>
-    private const float INCREASEDSITANCE = 17.92f;
+    private const float INCREASEDISTANCE = 17.92f;
 
     public int count;
     public SystemInterface loader;
@@ -48,13 +48,13 @@ public class BGScroll : MonoBehaviour
         // Integer division centres the tiles on x 0; for count 5, initCount is 2 and the tiles sit
         // at 35.84, 17.92, 0, -17.92 and -35.84.
         initCount = (count - 1) / 2;
-        initX = INCREASEDSITANCE * initCount;
+        initX = INCREASEDISTANCE * initCount;
         for (byte i = 0; i < count; i++)
         {
             objects[i] = Instantiate(loader.LoaderManager.BGSprite, transform);
             position.x = initX;
             objects[i].transform.position = position;
-            initX -= INCREASEDSITANCE;
+            initX -= INCREASEDISTANCE;
         }
         // Stays disabled until RunBGScrolling sets the direction.
         enabled = false;
@@ -85,7 +85,7 @@ public class BGScroll : MonoBehaviour
             }
             // Moving right, the tile goes one spacing left of the leftmost tile; moving left, one
             // spacing right of the rightmost.
-            positionX -= INCREASEDSITANCE;
+            positionX -= INCREASEDISTANCE;
         }
         else
         {
@@ -94,7 +94,7 @@ public class BGScroll : MonoBehaviour
                 if (positionX < t.transform.position.x || positionX == null)
                     positionX = t.transform.position.x;
             }
-            positionX += INCREASEDSITANCE;
+            positionX += INCREASEDISTANCE;
         }
         // y stays at 0 from the shared position field, so tiles must sit at y 0.
         position.x = (float)positionX;
