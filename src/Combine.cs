@@ -12,7 +12,7 @@ public class Combine : MonoBehaviour {
     private const byte HIDEVALUE = 0;
     private const byte SHOWVALUE = 2;
     private const float CHECK_DISTANCE = 0.2f;
-    private const string MOTIONSCENENUMBER = "PlayScene";
+    private const string MOTIONSCENENAME = "PlayScene";
 
     private const string COMBINESTARTSOUND = "s_combinestart";
     private const string COMBINESTARTVOICE = "s_combinevoice";
@@ -80,7 +80,7 @@ public class Combine : MonoBehaviour {
     {
         //위치 계산
         Slot slot = sk.skeleton.FindSlot("p" + name);
-        Vector2 point = (Vector2)(slot.Attachment as PointAttachment).GetWorldPosition(slot.Bone, sk.transform);
+        Vector2 point = (slot.Attachment as PointAttachment).GetWorldPosition(slot.Bone, sk.transform);
         getPosition = point;
 
         // The squared distance is compared with 0.2, so the snap radius is about 0.45 world units.
@@ -94,7 +94,7 @@ public class Combine : MonoBehaviour {
     public Vector2 PartsLocationGet(string name)
     {
         Slot slot = sk.skeleton.FindSlot("p" + name);
-        return (Vector2)(slot.Attachment as PointAttachment).GetWorldPosition(slot.Bone, sk.transform);
+        return (slot.Attachment as PointAttachment).GetWorldPosition(slot.Bone, sk.transform);
     }
 
     public void CombinedSoundPlay(string soundname)
@@ -123,7 +123,7 @@ public class Combine : MonoBehaviour {
         // All frames are done, so the next scene loads instead.
         if(partsFrameCount == parts.Length)
         {
-            si.LoadSceneAfterISAds(MOTIONSCENENUMBER);
+            si.LoadSceneAfterISAds(MOTIONSCENENAME);
             return;
         }
 
@@ -221,10 +221,10 @@ public class Combine : MonoBehaviour {
 
         float cosValue = MathUtils.CosDeg(attachment.Rotation) * attachment.ScaleX;
         float sinValue = MathUtils.SinDeg(attachment.Rotation) * attachment.ScaleX;
-        float result1 = bone.A * cosValue + bone.B * sinValue;
-        float result2 = bone.C * cosValue + bone.D * sinValue;
+        float worldX = bone.A * cosValue + bone.B * sinValue;
+        float worldY = bone.C * cosValue + bone.D * sinValue;
 
-        partsRotation.z = MathUtils.Atan2(result2, result1) * MathUtils.RadDeg;
+        partsRotation.z = MathUtils.Atan2(worldY, worldX) * MathUtils.RadDeg;
 
         parts.transform.Rotate(partsRotation);
     }
