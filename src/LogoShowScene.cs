@@ -11,34 +11,34 @@ public class LogoShowScene : MonoBehaviour
     public Sprite melvolinLogo;
     public Sprite selmetixAndiQubeLogo;
 
-    Image spriteRenderer;
+    Image logoImage;
 
     private void Awake()
     {
         // The language is set here first, so later scenes read it already decided.
         LanguageUtil.SetLanguage();
-        spriteRenderer = GetComponent<Image>();
-        spriteRenderer.sprite = melvolinLogo;
+        logoImage = GetComponent<Image>();
+        logoImage.sprite = melvolinLogo;
         // The alpha starts at 0 and each fade takes 2 seconds: logo one in and out, logo two in
         // and out, then Title after 8 seconds.
-        spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 0);
-        spriteRenderer.DOFade(1, 2f).onComplete = () => MelvoLinDoFadeOut();
+        logoImage.color = new Color(logoImage.color.r, logoImage.color.g, logoImage.color.b, 0);
+        logoImage.DOFade(1, 2f).onComplete = () => MelvoLinDoFadeOut();
     }
 
     private void MelvoLinDoFadeOut()
     {
-        spriteRenderer.DOFade(0, 2f).onComplete = () => F2DoFadeIn();
+        logoImage.DOFade(0, 2f).onComplete = () => F2DoFadeIn();
     }
 
     private void F2DoFadeIn()
     {
-        spriteRenderer.sprite = selmetixAndiQubeLogo;
-        spriteRenderer.DOFade(1, 2f).onComplete = () => F2DoFadeOut();
+        logoImage.sprite = selmetixAndiQubeLogo;
+        logoImage.DOFade(1, 2f).onComplete = () => F2DoFadeOut();
     }
 
     private void F2DoFadeOut()
     {
-        spriteRenderer.DOFade(0, 2f).onComplete = () => MoveNextScene();
+        logoImage.DOFade(0, 2f).onComplete = () => MoveNextScene();
     }
 
     private void MoveNextScene()
