@@ -32,7 +32,7 @@ namespace GameSystem
 
         private IEnumerator RunUpdateMicroCoroutine()
         {
-            while (true == true)
+            while (true)
             {
                 // Yields first, so a routine added now takes its first step on the next frame.
                 yield return null;
