@@ -49,7 +49,7 @@ namespace GameSystem.Language
         {
             if (PlayerPrefs.HasKey(LANG_KEY))
             {
-                language = (SystemLanguage)PlayerPrefs.GetInt(LANG_KEY, 42);
+                language = (SystemLanguage)PlayerPrefs.GetInt(LANG_KEY, (int)SystemLanguage.Unknown);
                 unknownLanguage = PlayerPrefs.GetInt(UNKNOWNKEY, 0);
             }
             else
