@@ -83,8 +83,8 @@ namespace GameSystem
                 PlayerPrefs.SetInt("bgm", 1);
                 PlayerPrefs.Save();
             }
-            seSource.mute = (PlayerPrefs.GetInt("se") < 1) ? true : false;
-            bgmSource.mute = (PlayerPrefs.GetInt("bgm") < 1) ? true : false;
+            seSource.mute = PlayerPrefs.GetInt("se") < 1;
+            bgmSource.mute = PlayerPrefs.GetInt("bgm") < 1;
         }
         internal void PlaySound(string sound)
         {
@@ -108,24 +108,24 @@ namespace GameSystem
             PlaySound(YESCLICKSOUND);
             switch (command)
             {
-                case ("C_" + COMMANDSECHANGEMUTE):
+                case (COMMAND + COMMANDSECHANGEMUTE):
                     {
                         seSource.mute = !seSource.mute;
                         PlayerPrefs.SetInt("se", (seSource.mute) ? 0 : 1);
                         break;
                     }
-                case ("C_" + COMMANDBGMCHANGEMUTE):
+                case (COMMAND + COMMANDBGMCHANGEMUTE):
                     {
                         bgmSource.mute = !bgmSource.mute;
                         PlayerPrefs.SetInt("bgm", (bgmSource.mute == false) ? 1 : 0);
                         break;
                     }
-                case ("C_" + COMMANDSOUNDDISABLE):
+                case (COMMAND + COMMANDSOUNDDISABLE):
                     {
                         DisableAudioSource();
                         break;
                     }
-                case ("C_" + COMMANDSOUNDENABLE):
+                case (COMMAND + COMMANDSOUNDENABLE):
                     {
                         // Re-enabled after 0.2 seconds rather than at once.
                         Invoke("EnableAudioSource", enableSoundDelay);
