@@ -61,8 +61,8 @@ namespace GameSystem.Language
             }
 
             if (this.battlePlayer || this.battleEnemy)
-                if (this.battlePlayer) text.text = Xml.GetXmlString("Dino", this.si.LoaderManager.DinoName);
-                else text.text = Xml.GetXmlString("Dino", this.si.LoaderManager.EnemyName);
+                if (this.battlePlayer) text.text = Xml.GetXmlString(DINOPARENTKEY, this.si.LoaderManager.DinoName);
+                else text.text = Xml.GetXmlString(DINOPARENTKEY, this.si.LoaderManager.EnemyName);
             else if (!this.needDinoName)
             {
                 text.text = Xml.GetXmlString(this.parentKey, this.key);
@@ -71,8 +71,7 @@ namespace GameSystem.Language
             {
                 // Replaces the placeholder with the localized dino name; for example, "Go
                 // /dinoName/!" becomes "Go Rex!" for the name Rex.
-                string t = Xml.GetXmlString(this.parentKey, this.key);
-                text.text = t.Replace(NAMEPOSITION, Xml.GetXmlString(DINOPARENTKEY, this.si.LoaderManager.DinoName));
+                text.text = Xml.GetXmlString(this.parentKey, this.key).Replace(NAMEPOSITION, Xml.GetXmlString(DINOPARENTKEY, this.si.LoaderManager.DinoName));
             }
         }
 
