@@ -367,8 +367,7 @@ public class GameController : MonoBehaviour
     {
         // The button is made fully transparent before it is shown, so the one-second fade starts
         // from invisible.
-        Color temp = new Color(toMotionButton.material.color.r, toMotionButton.material.color.g, toMotionButton.material.color.b, 0);
-        toMotionButton.color = temp;
+        toMotionButton.color = new Color(toMotionButton.material.color.r, toMotionButton.material.color.g, toMotionButton.material.color.b, 0);
         toMotionButton.gameObject.SetActive(true);
         toMotionButton.DOFade(1, 1);
     }
@@ -397,9 +396,9 @@ public class GameController : MonoBehaviour
     }
 
     //가위바위보 출력
-    private Sprite EnemyStatePrint(int playerState, ResultState result)
+    private Sprite EnemyStatePrint(int playerHand, ResultState result)
     {
-        switch (playerState)
+        switch (playerHand)
         {
             case 0:
                 switch (result)
